@@ -39,7 +39,6 @@ namespace System.ServiceProcess
 
   void Set(ServiceControllerStatus status, string state, string line)
   {
-   Directory.CreateDirectory(Path.Combine(root, "run")); Directory.CreateDirectory(Path.Combine(root, "logs"));
    File.WriteAllText(StateFile, status.ToString());
    File.WriteAllText(Path.Combine(root, "run", "status.json"), "{\"state\": \"" + state + "\"}");
    File.AppendAllText(Path.Combine(root, "logs", "service.log"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + name + ": " + line + Environment.NewLine);
