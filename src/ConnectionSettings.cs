@@ -18,7 +18,7 @@ internal static class ConnectionSettings
  /// <summary>
  /// IP mode yields a plain HTTP origin and domain mode an HTTPS one.
  /// </summary>
- internal static string Origin(System.Collections.Generic.IDictionary<string,string> values){return values["mode"]=="ip"?"http://"+values["ip"]:"https://"+values["domain"];}
+ internal static string Origin(IDictionary<string,string> values){return values["mode"]=="ip"?"http://"+values["ip"]:"https://"+values["domain"];}
 
  /// <summary>
  /// Throws on the first bad field, with a message meant for the user. It also rewrites values in
